@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using Bunit;
 using Microsoft.AspNetCore.Components.Forms;
 using SixLabors.ImageSharp;
