@@ -51,7 +51,7 @@ namespace Tests
                 Assert.Equal(TopLeft, cropped[0, 0]);
                 Assert.Equal(Elsewhere, cropped[299, 299]);
             }
-            Assert.Equal("data:image/image/png;base64, " + response.Base64Data, response.Base64DataToDisplay);
+            Assert.Equal("data:image/png;base64, " + response.Base64Data, response.Base64DataToDisplay);
             cut.WaitForAssertion(() => Assert.Empty(cut.FindAll(".modal.show")));
             Assert.Equal(response.Base64DataToDisplay, cut.Find("label img").GetAttribute("src"));
         }

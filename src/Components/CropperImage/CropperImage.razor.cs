@@ -256,7 +256,7 @@ namespace Volo.Abp.AspNetCore.Components.WebAssembly.BasicTheme.Themes.Basic.Com
 
 			byte[] data = await re.GetDataAsync();
 
-			perfilImage = "data:image/" + UploadedFile.ContentType + ";base64, " + Convert.ToBase64String(data);
+			perfilImage = "data:" + UploadedFile.ContentType + ";base64, " + Convert.ToBase64String(data);
 			// Needed because the click's automatic re-render has already run. Without it the new
 			// picture would not appear.
 			StateHasChanged();
