@@ -177,7 +177,7 @@ namespace Volo.Abp.AspNetCore.Components.WebAssembly.BasicTheme.Themes.Basic.Com
 			{
 				footer.OpenComponent<Blazorise.Button>(59);
 				footer.AddComponentParameter(60, "Color", Blazorise.Color.Primary);
-				footer.AddComponentParameter(61, "Clicked", EventCallback.Factory.Create<MouseEventArgs>(this, (Action)GetCropResult));
+				footer.AddComponentParameter(61, "Clicked", EventCallback.Factory.Create<MouseEventArgs>(this, GetCropResult));
 				footer.AddAttribute(62, "ChildContent", (RenderFragment)(button => button.AddContent(63, "Salvar")));
 				footer.CloseComponent();
 			}));
@@ -231,7 +231,7 @@ namespace Volo.Abp.AspNetCore.Components.WebAssembly.BasicTheme.Themes.Basic.Com
 			builder.AddComponentParameter(51, "IsImageLocked", false);
 			builder.AddComponentParameter(52, "Quality", Quality);
 			builder.AddComponentParameter(53, "Ratio", ratio);
-			builder.AddComponentParameter(54, "RatioChanged", EventCallback.Factory.Create<double>(this, (Action<double>)(value => ratio = value)));
+			builder.AddComponentParameter(54, "RatioChanged", EventCallback.Factory.Create<double>(this, value => ratio = value));
 			builder.AddComponentReferenceCapture(55, component => cropperImage = (Blazor.Cropper.Cropper)component);
 			builder.CloseComponent();
 		}
