@@ -250,11 +250,11 @@ namespace Volo.Abp.AspNetCore.Components.WebAssembly.BasicTheme.Themes.Basic.Com
 		/// </summary>
 		private async void GetCropResult()
 		{
-			ImageCroppedResult re = await cropperImage.GetCropedResult();
+			ImageCroppedResult result = await cropperImage.GetCropedResult();
 
 			await Task.Delay(10);
 
-			byte[] data = await re.GetDataAsync();
+			byte[] data = await result.GetDataAsync();
 
 			perfilImage = "data:" + UploadedFile.ContentType + ";base64, " + Convert.ToBase64String(data);
 			// Needed because the click's automatic re-render has already run. Without it the new
